@@ -48,14 +48,14 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = default;
-			foreach (var c in Live())
+			foreach (var c in Live().Where(c => !c.isTrigger))
 			{
 				var lo = (c.transform.position - c.size / 2 - ray.origin).V / ray.direction.V;
 				var hi = (c.transform.position + c.size / 2 - ray.origin).V / ray.direction.V;
 				var near = N.Vector3.Min(lo, hi);
 				var far = N.Vector3.Max(lo, hi);
 				float enter = Math.Max(near.X, Math.Max(near.Y, near.Z));
-				if (!c.isTrigger && enter >= 0 && enter <= Math.Min(far.X, Math.Min(far.Y, far.Z)) && enter <= maxDistance && (!hitInfo.collider || enter < hitInfo.distance))
+				if (enter >= 0 && enter <= Math.Min(far.X, Math.Min(far.Y, far.Z)) && enter <= maxDistance && (!hitInfo.collider || enter < hitInfo.distance))
 					hitInfo = new RaycastHit { point = ray.GetPoint(enter), distance = enter, collider = c, rigidbody = c.attachedRigidbody };
 			}
 			return hitInfo.collider;
@@ -94,7 +94,10 @@ namespace UnityEngine
 				{
 					Collider a = colliders[i], b = colliders[k];
 					Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-					if (bodyA == bodyB || Overlap(a, b, out _) < -0.001f || !now.Add((a, b)) || touching.Contains((a, b)))
+					if (bodyA == bodyB || Overlap(a, b, out _) < -0.001f)
+						continue;
+					now.Add((a, b));
+					if (touching.Contains((a, b)))
 						continue;
 					string message = a.isTrigger || b.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter";
 					Tell(a, bodyA, b, message);

@@ -7,8 +7,6 @@ using static Juego;
 /// <summary>Scene "muebles", the game: jobs 1 to 9 and the rules they rest on.</summary>
 public class MueblesTests
 {
-	static readonly string[] ingredientes = { "arm", "banana", "brain", "claw", "ear", "eye", "fish", "foot", "heart", "hoof", "horn", "pizza", "skull", "spider", "teeth" };
-
 	static float Dot(Vector3 a, Vector3 b) => (a.x * b.x + a.y * b.y + a.z * b.z) / a.magnitude / b.magnitude;
 
 	[Fact]
@@ -95,7 +93,8 @@ public class MueblesTests
 		Assert.Equal(1, game.score);
 		Assert.InRange(menu.tiempo, 30f, 35f);
 
-		string unwanted = ingredientes.First(i => i != wanted && !game.condition.Contains(i));
+		Say("wait 1");
+		string unwanted = game.llPrefabs.Select(p => p.name).First(i => i != wanted && !game.condition.Contains(i));
 		float before = menu.tiempo;
 		seen = Carry(unwanted, "deposito");
 		Assert.Contains("sound: lose (redParticles)", seen);
