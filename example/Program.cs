@@ -130,8 +130,9 @@ public static class Program
 		if (particles.Any())
 			lines.Add("particles: " + string.Join(" ", particles));
 		var eye = Camera.main.transform.position;
-		if (aimed != null && GameObject.Find(aimed))
-			lines.Add($"aim: {aimed}, {(GameObject.Find(aimed).transform.position - eye).magnitude:0.0} m");
+		var target = aimed != null ? GameObject.Find(aimed) : null;
+		if (target)
+			lines.Add($"aim: {aimed}, {(target.transform.position - eye).magnitude:0.0} m");
 		var dragger = GameObject.Find("Rigidbody dragger");
 		var held = dragger ? dragger.GetComponent<SpringJoint>().connectedBody : null;
 		if (held)
