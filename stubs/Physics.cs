@@ -66,6 +66,7 @@ namespace UnityEngine
 		internal static void Simulate(float dt)
 		{
 			var colliders = Live().ToList();
+			var ground = colliders.Where(c => !c.isTrigger && !c.attachedRigidbody).ToList();
 			foreach (var joint in Engine.components.OfType<SpringJoint>())
 				if (joint && joint.gameObject.activeInHierarchy && joint.connectedBody && joint.connectedBody.gameObject.activeInHierarchy)
 				{
@@ -81,8 +82,8 @@ namespace UnityEngine
 				body.force = Vector3.zero;
 				body.transform.position = body.transform.position + body.velocity * dt;
 				foreach (var part in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
-					foreach (var ground in colliders.Where(c => !c.isTrigger && !c.attachedRigidbody))
-						if (Overlap(part, ground, out var push) > 0)
+					foreach (var solid in ground)
+						if (Overlap(part, solid, out var push) > 0)
 						{
 							body.transform.position = body.transform.position + push;
 							body.velocity = Vector3.zero;
