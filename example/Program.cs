@@ -175,7 +175,7 @@ public static class Program
 		game.llPrefabs = ingredientes.Select(n => Obj(n, new Vector3(0, 5, 0), prefabs.transform)).ToArray();
 		game.teye = Obj("teye", new Vector3(0, 5, 0)).transform;
 
-		// The player orbits at distance 6, height 6 * altura, until Play.
+		// The player orbits at distance 6 and height altura until Play.
 		var player = Obj("jugador", new Vector3(0, 3, 6));
 		player.tag = "jugador";
 		player.AddComponent<RigidbodyFirstPersonController>();
@@ -186,7 +186,7 @@ public static class Program
 		var pickup = camara.AddComponent<Pickup>();
 		menu.gplayer = player;
 		menu.distance = 6;
-		menu.altura = 0.5f;
+		menu.altura = 3;
 		menu.omega = 0.3f;
 		menu.fadeSpeed = 1;
 
@@ -236,8 +236,10 @@ public static class Program
 	{
 		new GameObject("colores").AddComponent<ItemGeneric>();
 
-		// The displays go in before the manager, so that they start before it turns them off.
 		var recipe = Obj("recipe", new Vector3(0, 0, 2));
+		var manager = recipe.AddComponent<IngredientsManager>();
+		Set(manager, "ingredientDuration", 2f);
+		Set(manager, "ingredientRotationSpeed", 5f);
 		foreach (var type in Enum.GetValues<ItemTypes>())
 		{
 			var display = Obj(type.ToString(), new Vector3(0, 3, 2), recipe.transform);
@@ -245,9 +247,6 @@ public static class Program
 			Set(ingredient, "itemType", type);
 			Set(ingredient, "coloredGeometryRenderer", display.AddComponent<Renderer>());
 		}
-		var manager = recipe.AddComponent<IngredientsManager>();
-		Set(manager, "ingredientDuration", 2f);
-		Set(manager, "ingredientRotationSpeed", 5f);
 		recipe.AddComponent<RecipeLogic>();
 		var trigger = Box("trigger", new Vector3(0, 0.5f, 2), new Vector3(1.5f, 1, 1.5f), recipe.transform);
 		trigger.GetComponent<Collider>().isTrigger = true;

@@ -34,6 +34,12 @@ public class Ingredient : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+		// Initialize may already have run, when the manager turned this on before its first frame.
+		if(isPlaying)
+		{
+			return;
+		}
+
 		isPlaying = false;
 
 		auxColor = Color.white;

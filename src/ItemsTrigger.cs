@@ -17,8 +17,8 @@ public class ItemsTrigger : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides the item's parent only on a correct delivery; the item must have ItemsType on itself
-	/// or a parent.
+	/// Hides the item's parent (the item itself where it has none) only on a correct delivery; the
+	/// item must have ItemsType on itself or a parent.
 	/// </summary>
 	void OnTriggerEnter(Collider other)
 	{
@@ -26,7 +26,7 @@ public class ItemsTrigger : MonoBehaviour
 		{
 			if(recipeLogic.CheckRecipeItem(other.GetComponentInParent<ItemsType>().GetItemType(), other.GetComponentInParent<ItemsType>().GetItemColor()))
 			{
-				other.transform.parent.gameObject.SetActive(false);
+				(other.transform.parent ? other.transform.parent : other.transform).gameObject.SetActive(false);
 			}
 
 			Debug.Log("item in");

@@ -63,7 +63,7 @@ public class MenuControl : MonoBehaviour {
 		if(!playing){
 			// Circles the player around the origin at the given height and radius until play
 			// starts.
-			gplayer.transform.position = distance* new Vector3 (Mathf.Sin(alpha), altura, Mathf.Cos(alpha));
+			gplayer.transform.position = new Vector3 (distance*Mathf.Sin(alpha), altura, distance*Mathf.Cos(alpha));
 			alpha += omega * Time.deltaTime;
 			gplayer.transform.LookAt( new Vector3 (0, altura, 0));
 

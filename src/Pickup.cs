@@ -46,6 +46,7 @@ public class Pickup : MonoBehaviour
 			cursor.SetActive (false);
 			hand.SetActive(true);
 			handGrab.SetActive(false);
+			return;
 		}
 		else
 		{

@@ -35,7 +35,7 @@ public class depositControl : MonoBehaviour
 		if (objeto.tag == "Item") {
 			// A collider under an Item-tagged parent acts on the parent, so the whole object is
 			// removed or thrown.
-			if (objeto.transform.parent.gameObject.tag == "Item") {
+			if (objeto.transform.parent && objeto.transform.parent.gameObject.tag == "Item") {
 				objeto = objeto.transform.parent.gameObject;
 			}
 			Debug.Log ("SELECTED");

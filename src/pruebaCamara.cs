@@ -22,7 +22,7 @@ public class pruebaCamara : MonoBehaviour
 
 			if(tiempo > 0.2)
 			{
-				tembleke = false;
+				SetTembleke(false);
 			}
 		}
 	}

@@ -18,7 +18,7 @@ public class MueblesTests
 		Assert.Contains("[PMenu] Record: 7", Say("wait 1"));
 		Assert.NotEqual(before, player.position);
 		Assert.Equal(6f, new Vector3(player.position.x, 0, player.position.z).magnitude, 3);
-		Assert.True(Dot(player.forward, new Vector3(0, 0.5f, 0) - player.position) > 0.999f);
+		Assert.True(Dot(player.forward, new Vector3(0, 3, 0) - player.position) > 0.999f);
 
 		Say("key Escape");
 		Assert.True(Application.hasQuit);
@@ -57,7 +57,11 @@ public class MueblesTests
 	public void An_item_is_grabbed_carried_along_the_aim_wheeled_within_limits_and_let_fall()
 	{
 		Playing();
-		Assert.Contains("cursor icon: hand", Say("aim arm"));
+		Say("press");
+		string hover = Say("aim arm");
+		Assert.Contains("cursor icon: hand", hover);
+		Assert.DoesNotContain("carrying", hover);
+		Say("release");
 		Assert.Contains("carrying: arm", Say("press"));
 		Assert.Contains("cursor icon: handGrab", Say("aim teye"));
 		Say("wait 1");
@@ -102,6 +106,16 @@ public class MueblesTests
 		Assert.True(GameObject.Find(unwanted));
 		Assert.InRange(before - menu.tiempo, 5f, 8f);
 		Assert.DoesNotContain("particles", Say("wait 2.5"));
+
+		// An item with no parent is taken whole.
+		var loose = new GameObject("loose") { tag = "Item" };
+		loose.AddComponent<Rigidbody>();
+		loose.AddComponent<Collider>();
+		loose.AddComponent<ingredientControl>().tipo = game.condition[0];
+		loose.transform.position = GameObject.Find("deposito").transform.position;
+		Assert.Contains("sound: win", Say("wait 0.1"));
+		Assert.False(loose);
+		Assert.Equal(2, game.score);
 	}
 
 	[Fact]

@@ -68,6 +68,17 @@ public class RecipeTests
 	}
 
 	[Fact]
+	public void A_right_item_with_no_parent_hides_itself()
+	{
+		Load("recipe");
+		var skull = GameObject.Find("red skull");
+		skull.GetComponentsInChildren<Collider>()[0].transform.SetParent(null);
+		skull.AddComponent<Collider>();
+		skull.transform.position = GameObject.Find("trigger").transform.position;
+		Assert.EndsWith("hidden: red skull", Say("wait 0.1"));
+	}
+
+	[Fact]
 	public void CheckRecipeItem_refuses_a_right_item_out_of_turn()
 	{
 		Load("recipe");
