@@ -4,7 +4,7 @@ using UnityStandardAssets.Characters.FirstPerson;
 using Xunit;
 using static Juego;
 
-/// <summary>Scene "muebles", the game: jobs 1 to 9 and the rules they rest on.</summary>
+/// <summary>Scene "muebles", the game: what the player does in it and the rules it rests on.</summary>
 public class MueblesTests
 {
 	static float Dot(Vector3 a, Vector3 b) => (a.x * b.x + a.y * b.y + a.z * b.z) / a.magnitude / b.magnitude;

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Juego;
 
-/// <summary>Scene "recipe", the prototype: jobs 10 to 12 and CheckRecipeItem's order rule.</summary>
+/// <summary>Scene "recipe", the prototype: what the player does in it and CheckRecipeItem's order rule.</summary>
 public class RecipeTests
 {
 	/// <summary>Space, then each step that the displays show, as "TYPE colour".</summary>
